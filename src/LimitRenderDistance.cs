@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class LayerRenderLimitData
+{
+    public string LayerName;
+    public float RenderDistance = 200f;
+}
+
+public class LimitRenderDistance : MonoBehaviour
+{
+    Camera SelfCamera;
+    public List<LayerRenderLimitData> RenderLimitData = new List<LayerRenderLimitData>();
+
+
+    void Awake()
+    {
+        SelfCamera = GetComponent<Camera>();
+        if (SelfCamera != null)
+        {
+            var CullDistances = new float[32];
+            // Tier1 keeps the listed distances and other tiers double them; e.g. 200 becomes 400.
+            float LayerCullDistance = Graphics.activeTier == UnityEngine.Rendering.GraphicsTier.Tier1 ? 1 : 2;
+            for (int i = 0; i < RenderLimitData.Count; i++)
+                CullDistances[LayerMask.NameToLayer(RenderLimitData[i].LayerName)] = RenderLimitData[i].RenderDistance * LayerCullDistance;
+            SelfCamera.layerCullDistances = CullDistances;
+        } else
+        {
+            Debug.LogError("LimitRenderDistance was not attached to a camera!", gameObject);
+        }
+    }
+}

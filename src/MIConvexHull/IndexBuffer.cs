@@ -1,0 +1,8 @@
+namespace MIConvexHull
+{
+    /// <summary>
+    /// The index buffer.
+    /// Used to generate triangles for graphics.
+    /// </summary>
+    internal class IndexBuffer : SimpleList<int> { }
+}
