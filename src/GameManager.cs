@@ -93,6 +93,14 @@ public class GameManager : MonoBehaviour
     public void SetControlMethod(ControlMethods InMethod)
     {
         SelectedControlMethod = InMethod;
+        SaveDataManager.Instance.PlayerSettings.ControlMethod = InMethod;
+        SaveDataManager.Instance.SaveSingle(SaveDataManager.SaveDataTypes.SavedData_Settings);
+        // A choice made on the control-select screen is recorded, so it is not asked again.
+        if (ScreenManager.Instance.CurrentScreen == ScreenManager.ScreenType.ControlSelect)
+        {
+            SaveDataManager.Instance.PlayerAnalytics.HasSelectedControls = true;
+            SaveDataManager.Instance.SaveSingle(SaveDataManager.SaveDataTypes.SavedData_Analytics);
+        }
         // With a controller active, the touch containers are left as they are, but the
         // control-select screen is still hidden.
         if (InputManager.Instance.IsControllerActive == false)

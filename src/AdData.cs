@@ -1,0 +1,7 @@
+/// <summary>
+/// One advert of an AdSlotData.
+/// </summary>
+[System.Serializable]
+public class AdData
+{
+}

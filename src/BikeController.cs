@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Scripts.VehicleScripts
+{
+    public class BikeController : MonoBehaviour
+    {
+        public BikeAnimation SelfBikeAnimation;
+    }
+}
