@@ -232,12 +232,17 @@ public class GameFlowTests : SceneTest
     [Fact]
     public void Job19_QuitLogsTheSessionExitStats()
     {
+        PlayerPrefs.SetFloat("TotalDriveDistance", 5f);
+        SceneBuilder.Build();
+        Frames(1);
         EnterLevel();
         Car.SelfRigidbody.velocity = new Vector3(0, 0, 1609.344f);
         Frames(60);
         string Output = Printed(() => EngineLoop.SendToAll("OnApplicationQuit"));
         Assert.InRange(VehicleManager.Instance.TotalDriveDistanceSession, 0.99f, 1.01f);
         Assert.Contains("Session Exit Stats | 0 Refuels | " + VehicleManager.Instance.TotalDriveDistanceSession + " Miles Driven (Session)", Output);
+        Assert.InRange(VehicleManager.Instance.TotalDriveDistance, 5.99f, 6.01f);
+        Assert.Contains("| " + VehicleManager.Instance.TotalDriveDistance + " Miles Driven (Total)", Output);
         Assert.Equal(4, Output.Split("Session Exit Stats").Length - 1);
     }
 }
