@@ -310,9 +310,11 @@ public class GameManager : MonoBehaviour
         }
         yield return new WaitForEndOfFrame();
         TimeSinceLevelEnter = 0;
-        // Unlike the spawn block above, these lines assume TrafficLaneManager.Instance exists.
-        TrafficLaneManager.Instance.ClearMonitoredTransforms();
-        TrafficLaneManager.Instance.AddMonitoredTransform(VehicleManager.Instance.GetActiveVehicle().Container.transform);
+        if (TrafficLaneManager.Instance != null)
+        {
+            TrafficLaneManager.Instance.ClearMonitoredTransforms();
+            TrafficLaneManager.Instance.AddMonitoredTransform(VehicleManager.Instance.GetActiveVehicle().Container.transform);
+        }
         // The vehicle is placed after traffic spawning and before it is shown.
         VehicleManager.Instance.GetActiveVehicle().Container.transform.position = SpawnPositions[ActiveMapID].position;
         VehicleManager.Instance.GetActiveVehicle().Container.transform.rotation = SpawnPositions[ActiveMapID].rotation;

@@ -66,9 +66,11 @@ public class GameFlowTests : SceneTest
         Game.SetControlMethod(GameManager.ControlMethods.Tilt);
         Assert.True(ScreenManager.Instance.IsIngame() && Shown(Screen.Ingame) && !Shown(Screen.ControlSelect));
         Game.CleanupLevel();
+        // As in a scene that has no traffic lane manager.
+        TrafficLaneManager.Instance = null;
         Game.EnterGame();
         Frames(100);
-        Assert.True(ScreenManager.Instance.IsIngame());
+        Assert.True(ScreenManager.Instance.IsIngame() && Car.Container.activeSelf);
     }
 
     [Fact]

@@ -53,6 +53,11 @@ public class PropAndAnimationTests : SceneTest
     public void Job21_LayerRenderDistancesDoubleAboveTier1()
     {
         Assert.Equal(400f, Cam.MainCamera.layerCullDistances[LayerMask.NameToLayer("Water")]);
+        // An entry whose layer is not defined is passed over.
+        SceneBuilder.Build();
+        GameObject.Find("Main Camera").GetComponent<LimitRenderDistance>().RenderLimitData.Insert(0, new LayerRenderLimitData { LayerName = "Undefined" });
+        Frames(1);
+        Assert.Equal(400f, Cam.MainCamera.layerCullDistances[LayerMask.NameToLayer("Water")]);
     }
 
     [Fact]
