@@ -1,6 +1,6 @@
 // Stand-in for the MIConvexHull library's hull algorithm, written from its caller in
-// ConvexHull.2.cs: an incremental hull in any dimension from 2 up, each step adding the point
-// farthest beyond a face.
+// ConvexHull{TVertex,TFace}.cs: an incremental hull in any dimension from 2 up, each step adding
+// the point farthest beyond a face.
 using System;
 using System.Collections.Generic;
 using System.Linq;
