@@ -296,11 +296,9 @@ public class GameManager : MonoBehaviour
             switch (ActiveMapID)
             {
                 case 0:
-                    int i = 0;
                     while (TrafficLaneManager.Instance.TotalAIVehicles < TrafficMax)
                     {
                         TrafficLaneManager.Instance.SpawnRandomTrafficVehicle();
-                        i++;
                     }
                     break;
                 default:
