@@ -16,14 +16,14 @@ public class CameraTests : SceneTest
     [InlineData(0, 0f, 3f, -6f)]
     [InlineData(2, -2.5f, 2.5f, -2.5f)]
     [InlineData(3, 0f, 7f, -15f)]
-    public void Job04_FollowAnglesSitBehindTheVehicle(int Angle, float X, float Y, float Z)
+    public void FollowAnglesSitBehindTheVehicle(int Angle, float X, float Y, float Z)
     {
         DriveAtAngle(Angle);
         Near(Target.position + new Vector3(X, Y, Z), Cam.MainCamera.transform.position);
     }
 
     [Fact]
-    public void Job04_FirstPersonAndCinematicAngles()
+    public void FirstPersonAndCinematicAngles()
     {
         DriveAtAngle(1);
         Near(Car.Camera1stPersonTransform.position, Cam.MainCamera.transform.position);
@@ -37,7 +37,7 @@ public class CameraTests : SceneTest
     }
 
     [Fact]
-    public void Job04_PitchTiltStartsPast25DegreesAndHoldsDownTo15()
+    public void PitchTiltStartsPast25DegreesAndHoldsDownTo15()
     {
         DriveAtAngle(0);
         Car.Container.transform.rotation = Quaternion.Euler(30, 0, 0);
@@ -52,7 +52,7 @@ public class CameraTests : SceneTest
     }
 
     [Fact]
-    public void Job05_NextCameraAngleShowsItsMessageHalvesTheFOVAndSaves()
+    public void NextCameraAngleShowsItsMessageHalvesTheFOVAndSaves()
     {
         EnterLevel();
         Cam.SetCameraFOV(90f);
@@ -72,7 +72,7 @@ public class CameraTests : SceneTest
     }
 
     [Fact]
-    public void Job06_ViewSettingsHalveOnlyThePartAbove60()
+    public void ViewSettingsHalveOnlyThePartAbove60()
     {
         Cam.SetCameraFOV(90f);
         Assert.Equal(90f, Cam.MainCamera.fieldOfView);
@@ -87,7 +87,7 @@ public class CameraTests : SceneTest
     }
 
     [Fact]
-    public void Job07_UnderwaterOverlayFollowsTheCameraHeight()
+    public void UnderwaterOverlayFollowsTheCameraHeight()
     {
         Cam.MainCamera.transform.position = new Vector3(0, -5, 0);
         Frames(1);
@@ -98,7 +98,7 @@ public class CameraTests : SceneTest
     }
 
     [Fact]
-    public void Job08_SeamlessTeleportDropsTheCarOnTheGroundAndMovesTheCamera()
+    public void SeamlessTeleportDropsTheCarOnTheGroundAndMovesTheCamera()
     {
         DriveAtAngle(0);
         Vector3 CarBefore = Car.Container.transform.position;
@@ -112,7 +112,7 @@ public class CameraTests : SceneTest
     }
 
     [Fact]
-    public void Job08_CameraHoldsWhileTheTargetIsStill50FromATeleport()
+    public void CameraHoldsWhileTheTargetIsStill50FromATeleport()
     {
         DriveAtAngle(0);
         Cam.SeamlessTeleport(new Vector3(100, 0, 0));
@@ -122,7 +122,7 @@ public class CameraTests : SceneTest
     }
 
     [Fact]
-    public void Job08_VelocityOverrideTurnsTheHeading()
+    public void VelocityOverrideTurnsTheHeading()
     {
         DriveAtAngle(0);
         Cam.EnableOverrideVelocity(new Vector3(1, 0, 0));

@@ -20,7 +20,7 @@ public class ConvexHullTests
     }
 
     [Fact]
-    public void Job25_SquareHullHasItsCornersAndEdges()
+    public void SquareHullHasItsCornersAndEdges()
     {
         var Hull = ConvexHull.Create(Square);
         Assert.Equal(new[] { 0, 1, 2, 3 }, Hull.Points.Select(p => Array.IndexOf(Square, p.Position)));
@@ -29,7 +29,7 @@ public class ConvexHullTests
     }
 
     [Fact]
-    public void Job25_CubeHullHasItsCornersAndTwelveOutwardTriangles()
+    public void CubeHullHasItsCornersAndTwelveOutwardTriangles()
     {
         List<DefaultVertex> Points = Cube();
         var Hull = ConvexHull.Create(Points);
@@ -45,7 +45,7 @@ public class ConvexHullTests
     }
 
     [Fact]
-    public void Job25_InputThatMakesNoHullThrows()
+    public void InputThatMakesNoHullThrows()
     {
         Assert.Throws<ArgumentNullException>(() => ConvexHull.Create((IList<double[]>)null));
         Assert.Throws<ArgumentNullException>(() => ConvexHull.Create((IList<DefaultVertex>)null));

@@ -6,7 +6,7 @@ using Screen = ScreenManager.ScreenType;
 public class GameFlowTests : SceneTest
 {
     [Fact]
-    public void Job01_StartUpShowsTheMenuWithTheSavedSettings()
+    public void StartUpShowsTheMenuWithTheSavedSettings()
     {
         PlayerPrefs.SetInt("ControlMethod", (int)GameManager.ControlMethods.Tilt);
         PlayerPrefs.SetInt("IsRightHanded", 0);
@@ -27,7 +27,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job01_Tier1KeepsTheSceneDefaults()
+    public void Tier1KeepsTheSceneDefaults()
     {
         SceneBuilder.Build();
         Graphics.activeTier = GraphicsTier.Tier1;
@@ -37,7 +37,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job02_SetMapShowsThatMapAndPlacesTheVehicle()
+    public void SetMapShowsThatMapAndPlacesTheVehicle()
     {
         Game.SetMap(1);
         Assert.True(Game.MapObjects[1].activeSelf && !Game.MapObjects[0].activeSelf);
@@ -45,7 +45,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job03_EnterGameLoadsTheLevelAndAsksTheControlChoiceOnce()
+    public void EnterGameLoadsTheLevelAndAsksTheControlChoiceOnce()
     {
         Game.InterstitialWanted = true;
         Game.LastInterstitialTime = -60f;
@@ -74,7 +74,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job03_TrafficIsShownOnlyNearTheVehicle()
+    public void TrafficIsShownOnlyNearTheVehicle()
     {
         EnterLevel();
         Frames(1);
@@ -83,7 +83,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job09_BackKeyInGamePausesAndMutes()
+    public void BackKeyInGamePausesAndMutes()
     {
         EnterLevel();
         Press(KeyCode.Escape);
@@ -100,7 +100,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job09_UnpauseGivesBackTheTimeScaleAndMuteFoundAtPause()
+    public void UnpauseGivesBackTheTimeScaleAndMuteFoundAtPause()
     {
         Time.timeScale = 0.5f;
         Game.SetMutedState(true);
@@ -112,7 +112,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job10_BackScreenOpensOverTheMenuAndGivesBackThePauseState()
+    public void BackScreenOpensOverTheMenuAndGivesBackThePauseState()
     {
         Press(KeyCode.Escape);
         Assert.True(Game.IsBackscreenOpen && Game.IsPaused && Shown(Screen.Backscreen) && Shown(Screen.Menu));
@@ -127,7 +127,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job11_SetControlMethodShowsItsContainerAndSavesIt()
+    public void SetControlMethodShowsItsContainerAndSavesIt()
     {
         Game.SetControlMethod(GameManager.ControlMethods.Tilt);
         Assert.True(Game.TiltControlsContainer.activeSelf && !Game.ButtonControlsContainer.activeSelf);
@@ -139,7 +139,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job12_ToggleHandedModeSwapsTheObjectsAndSaves()
+    public void ToggleHandedModeSwapsTheObjectsAndSaves()
     {
         Game.ToggleHandedMode();
         Assert.True(Game.LeftHandedObjects[0].activeSelf && !Game.RightHandedObjects[0].activeSelf);
@@ -148,7 +148,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job13_ControllerAndTouchInputSwitchTheUIMode()
+    public void ControllerAndTouchInputSwitchTheUIMode()
     {
         Press(KeyCode.JoystickButton1);
         Assert.True(InputManager.Instance.IsControllerActive);
@@ -160,7 +160,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job14_ControllerButtonsInGameChangeTheAngleAndCycleTheSirens()
+    public void ControllerButtonsInGameChangeTheAngleAndCycleTheSirens()
     {
         EnterLevel();
         Press(KeyCode.JoystickButton3);
@@ -174,7 +174,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job15_BikeSelectFlashPlaysAndResets()
+    public void BikeSelectFlashPlaysAndResets()
     {
         Game.SetIngameBikeSelectFlashState(true);
         Frames(30);
@@ -187,7 +187,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job16_CleanupLevelAndFocusChangeResetTheLevelAndInput()
+    public void CleanupLevelAndFocusChangeResetTheLevelAndInput()
     {
         EnterLevel();
         Car.SelfRigidbody.velocity = new Vector3(0, 0, 10);
@@ -211,7 +211,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job17_CarDestroyedPutsTheCarUpright()
+    public void CarDestroyedPutsTheCarUpright()
     {
         EnterLevel();
         Car.Container.transform.rotation = Quaternion.Euler(0, 90, 180);
@@ -223,7 +223,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job18_StoreLinksFollowThePackageIdentifier()
+    public void StoreLinksFollowThePackageIdentifier()
     {
         Assert.Contains("OpenURL: https://play.google.com/store/apps/developer?id=Sample+Studio", Printed(Game.OpenMoreGamesLink));
         Assert.Contains("details?id=com.samplestudio.citydriving", Printed(Game.OpenRateLink));
@@ -232,7 +232,7 @@ public class GameFlowTests : SceneTest
     }
 
     [Fact]
-    public void Job19_QuitLogsTheSessionExitStats()
+    public void QuitLogsTheSessionExitStats()
     {
         PlayerPrefs.SetFloat("TotalDriveDistance", 5f);
         SceneBuilder.Build();

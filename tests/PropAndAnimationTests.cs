@@ -11,7 +11,7 @@ public class PropAndAnimationTests : SceneTest
     }
 
     [Fact]
-    public void Job20_APlayerHitUnfreezesThePropOnceAndRestoresThePlayersVelocity()
+    public void APlayerHitUnfreezesThePropOnceAndRestoresThePlayersVelocity()
     {
         Assert.Equal(3, UnfreezeManager.Instance.UnfreezeRigidbodies.Length);
         Assert.False(Crate.GetComponent<Renderer>().enabled);
@@ -31,7 +31,7 @@ public class PropAndAnimationTests : SceneTest
     }
 
     [Fact]
-    public void Job20_OnlyThePlayerLayerUnfreezesAndHidingResetsTheProp()
+    public void OnlyThePlayerLayerUnfreezesAndHidingResetsTheProp()
     {
         Hit("Barrel", GameObject.Find("Cone").GetComponent<Collider>());
         Assert.True(GameObject.Find("Barrel").GetComponent<Rigidbody>().isKinematic);
@@ -50,7 +50,7 @@ public class PropAndAnimationTests : SceneTest
     }
 
     [Fact]
-    public void Job21_LayerRenderDistancesDoubleAboveTier1()
+    public void LayerRenderDistancesDoubleAboveTier1()
     {
         Assert.Equal(400f, Cam.MainCamera.layerCullDistances[LayerMask.NameToLayer("Water")]);
         // An entry whose layer is not defined is passed over.
@@ -61,7 +61,7 @@ public class PropAndAnimationTests : SceneTest
     }
 
     [Fact]
-    public void Job22_RotationAnimationsTurnAndKeepUprightHolds()
+    public void RotationAnimationsTurnAndKeepUprightHolds()
     {
         Transform Blades = GameObject.Find("Windmill").GetComponent<RotationAnimations>().RotatingObjects[0];
         Transform Sign = GameObject.Find("Road Sign").transform;
@@ -74,7 +74,7 @@ public class PropAndAnimationTests : SceneTest
     }
 
     [Fact]
-    public void Job23_TextureAnimatorsScrollEveryFrameSkipFrame()
+    public void TextureAnimatorsScrollEveryFrameSkipFrame()
     {
         Frames(59);
         Vector2 River = GameObject.Find("River").GetComponent<Renderer>().material.mainTextureOffset;
